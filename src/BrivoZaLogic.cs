@@ -45,7 +45,7 @@ public class BrivoZaLogic : MonoBehaviour   {
     private WWW wwwDataRequester;
     StateUpdateRequestType currentWWPhase = StateUpdateRequestType.None;
 
-    private string baseUrl = "http://quiz.example/";
+    public string baseUrl = "http://quiz.example/";
     private string seperator = "|||||";
     private string subSeperator = "/////";
     private string subsubSeperator = "%%%%%";
@@ -523,12 +523,12 @@ public class BrivoZaLogic : MonoBehaviour   {
                             case StateUpdateRequestType.JoinGame:
                                 print("JOIN GAME REC");
                                 JoinGameResult aJoinGameResult = JoinGameResult.GetResultFromText(wwwDataRequester.text);
+                                wwwDataRequester = null;
 
                                 if (OnJoinedGame != null)
                                 {
                                     OnJoinedGame(null, aJoinGameResult);
                                 }
-                                wwwDataRequester = null;
                                 break;
                             case StateUpdateRequestType.GetPlayingGame:
                                 print("PLAYING GAME REC");
@@ -569,7 +569,6 @@ public class BrivoZaLogic : MonoBehaviour   {
 
 
 
-                        wwwDataRequester = null;
                     }
                 }
                 catch (UnityException e)
