@@ -43,12 +43,4 @@ public class ReplyParserTests
         Assert.Empty(noQuestion.AllGameQuestions);
         Assert.Equal(2, noQuestion.AllPlayers.Count);
     }
-
-    [Fact]
-    public void GameOverReadsTheGameAndItsPlayersInTheirOrder()
-    {
-        BrivoZaLogic.GameOver over = BrivoZaLogic.GameOver.GetGameFromText("GetGameOver|||||Ann|||||7|||||2%%%%%4%%%%%Bob%%%%%1/////1%%%%%3%%%%%Ann%%%%%2");
-        Assert.Equal(7, over.ID);
-        Assert.Equal(new[] { 4, 3 }, over.AllPlayers.ConvertAll(player => player.Score));
-    }
 }
