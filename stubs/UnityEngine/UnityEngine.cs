@@ -110,7 +110,7 @@ namespace UnityEngine
 
         public void Play()
         {
-            Console.WriteLine("(sound) " + (clip == null ? "none" : clip.name));
+            Console.WriteLine("(sound) " + clip.name);
         }
     }
 
