@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class BrivoZaLogic : MonoBehaviour   {
 
@@ -166,10 +167,10 @@ public class BrivoZaLogic : MonoBehaviour   {
             aPlayingGame.ID = int.Parse(gameLines[0]);
             aPlayingGame.HasStarted = Boolean.Parse(gameLines[1]);
             aPlayingGame.HasEnded = Boolean.Parse(gameLines[2]);
-            aPlayingGame.EndDate = DateTime.Parse(gameLines[3]);
+            aPlayingGame.EndDate = DateTime.Parse(gameLines[3], CultureInfo.InvariantCulture);
             aPlayingGame.MaxAllowedPlayers = int.Parse(gameLines[4]);
-            aPlayingGame.StartDate = DateTime.Parse(gameLines[5]);
-            aPlayingGame.SecondsUntilStart = double.Parse(gameLines[6]);
+            aPlayingGame.StartDate = DateTime.Parse(gameLines[5], CultureInfo.InvariantCulture);
+            aPlayingGame.SecondsUntilStart = double.Parse(gameLines[6], CultureInfo.InvariantCulture);
 
 
 
@@ -256,7 +257,7 @@ public class BrivoZaLogic : MonoBehaviour   {
             aGame.Answer3 = atext[4];
             aGame.Answer4 = atext[5];
             aGame.CorrectIndex = int.Parse(atext[6]);
-            aGame.TotalSecondsRemaining = double.Parse(atext[7]);
+            aGame.TotalSecondsRemaining = double.Parse(atext[7], CultureInfo.InvariantCulture);
             print("Found question ID " + aGame.ID);
             return aGame;
         }
@@ -308,7 +309,7 @@ public class BrivoZaLogic : MonoBehaviour   {
             Game aGame = new Game();
             string[] atext = text.Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
             aGame.ID = int.Parse(atext[0]);
-            aGame.StartDate = DateTime.Parse(atext[1]);
+            aGame.StartDate = DateTime.Parse(atext[1], CultureInfo.InvariantCulture);
             aGame.CurrentCredits = atext[2];
             print("Found game ID " + aGame.ID);
             return aGame;
@@ -442,7 +443,7 @@ public class BrivoZaLogic : MonoBehaviour   {
     
     private string AttachCredentialsToUrl(string finalUrl)
     {
-        string immidiateResult = finalUrl + "&uid=" + UserEmailAddress + "&upa=" + UserPassword;
+        string immidiateResult = finalUrl + "&uid=" + Uri.EscapeDataString(UserEmailAddress) + "&upa=" + Uri.EscapeDataString(UserPassword);
         print(finalUrl + "&uid=" + UserEmailAddress);
         return immidiateResult;
     }
@@ -465,6 +466,7 @@ public class BrivoZaLogic : MonoBehaviour   {
                         string text = wwwDataRequester.text;
                         string[] atext = text.Split(new string[] { seperator }, StringSplitOptions.RemoveEmptyEntries);
                         string phase = atext[0];
+                        currentWWPhase = StateUpdateRequestType.None;
 
                         if (phase == StateUpdateRequestType.Login.ToString())
                         {
@@ -570,11 +572,15 @@ public class BrivoZaLogic : MonoBehaviour   {
 
 
                     }
+                    else
+                    {
+                        wwwDataRequester = null;
+                    }
                 }
-                catch (UnityException e)
+                catch (Exception e)
                 {
                     Debug.Log("Sync Error: " + e);
-                    
+                    wwwDataRequester = null;
                 }
             }
         }
@@ -590,7 +596,7 @@ public class BrivoZaLogic : MonoBehaviour   {
                 string text = wwwUpdaterTimer.text;
                 
                 string[] atext = text.Split(new string[] { seperator }, StringSplitOptions.RemoveEmptyEntries);
-                string phase = atext[0];
+                string phase = atext.Length > 0 ? atext[0] : string.Empty;
 
                 if (phase == StateUpdateRequestType.None.ToString())
                 {

@@ -21,6 +21,7 @@ public class ButtonGame : MonoBehaviour
        /// </summary>
        void ProGamer_OnJoinedGame (object sender, BrivoZaLogic.JoinGameResult joinResult)
        {
+              ProGamer.OnJoinedGame -= ProGamer_OnJoinedGame;
               if (joinResult.WasSuccessfull) {
                      if (vGame != null) {
                             GameUpdaterLogic.ViewdGameID = vGame.ID;
@@ -43,8 +44,8 @@ public class ButtonGame : MonoBehaviour
 
        public void ButtonClick () {
               if (vGame != null) {
-                     // The handler is added on every click and never removed, so repeated clicks
-                     // register it again and one result runs it several times.
+                     // The handler is added once, however often the button is clicked, and the result removes it.
+                     ProGamer.OnJoinedGame -= ProGamer_OnJoinedGame;
                      ProGamer.OnJoinedGame += ProGamer_OnJoinedGame;
                      ProGamer.JoinGame(vGame.ID);
               }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -17,6 +18,7 @@ public class JobTests : IDisposable
 {
     readonly StringWriter screen = new StringWriter();
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     QuizServer server;
     QuizExample example;
 
@@ -37,6 +39,7 @@ public class JobTests : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
         server.Stop();
     }
 
@@ -66,7 +69,7 @@ public class JobTests : IDisposable
 
     GamesListPanelLogic LogInToTheList()
     {
-        Type("email ann@quiz.example", "password ann-pass", "login");
+        Type("email ann@quiz.example", "password ann&pass", "login");
         RunUntil(() => example.SceneName == "GamesListScene" && Script<GamesListPanelLogic>().ButtonGameReal.vGame != null);
         return Script<GamesListPanelLogic>();
     }
@@ -92,6 +95,16 @@ public class JobTests : IDisposable
         RunUntil(() => DateTime.Now > wait);
         Assert.Equal("LoginScene", example.SceneName);
         LogInToTheList();
+        // With the server gone, each failed request is logged once, not on every frame.
+        server.Stop();
+        var log = new StringWriter();
+        Console.SetError(log);
+        example.Load("LoginScene");
+        Type("email ann@quiz.example", "password ann&pass", "login");
+        wait = DateTime.Now.AddSeconds(1);
+        RunUntil(() => DateTime.Now > wait);
+        Assert.Single(Regex.Matches(log.ToString(), "Response: "));
+        Assert.DoesNotContain("Exception", log.ToString());
     }
 
     [Fact]
@@ -131,6 +144,7 @@ public class JobTests : IDisposable
     public void AMatchCountsDownShowsEachQuestionOnceAndEndsOnTheGameOverScene()
     {
         Start(lead: 3, question: 3, gap: 3);
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         JoinPractice();
         RunUntil(() => example.SceneName == "GameOverScene", 30);
         Assert.Matches(@"TextQuestion: \[GAME STARTS IN...\d SECONDS\]", screen.ToString());

@@ -35,7 +35,7 @@ public class QuizServer
 
     static readonly Account[] accounts =
     {
-        new Account { ID = 1, Email = "ann@quiz.example", Password = "ann-pass", DisplayName = "Ann", Credits = "25.00" },
+        new Account { ID = 1, Email = "ann@quiz.example", Password = "ann&pass", DisplayName = "Ann", Credits = "25.00" },
         new Account { ID = 2, Email = "bob@quiz.example", Password = "bob-pass", DisplayName = "Bob", Credits = "5.00" },
     };
 
