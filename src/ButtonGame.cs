@@ -44,7 +44,8 @@ public class ButtonGame : MonoBehaviour
 
        public void ButtonClick () {
               if (vGame != null) {
-                     // The handler is added once, however often the button is clicked, and the result removes it.
+                     // The handler is added once, however often the button is clicked, and the
+                     // result removes it.
                      ProGamer.OnJoinedGame -= ProGamer_OnJoinedGame;
                      ProGamer.OnJoinedGame += ProGamer_OnJoinedGame;
                      ProGamer.JoinGame(vGame.ID);
