@@ -105,8 +105,8 @@ public class BrivoZaLogic : MonoBehaviour   {
         static string subsubSeperator = "%%%%%";
         static public GameOver GetGameFromText(string text)
         {
-            GameOver aPlayingGame = new GameOver();
-            aPlayingGame.AllPlayers = new List<GamePlayer>();
+            GameOver aGameOver = new GameOver();
+            aGameOver.AllPlayers = new List<GamePlayer>();
 
             string[] atext = text.Split(new string[] { seperator }, StringSplitOptions.RemoveEmptyEntries);
             string[] questionsAndPlayers;
@@ -115,17 +115,17 @@ public class BrivoZaLogic : MonoBehaviour   {
             string[] gamePlayingGameLine = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
             string[] gameLines = gamePlayingGameLine[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
 
-            aPlayingGame.ID = int.Parse(gameLines[0]);
+            aGameOver.ID = int.Parse(gameLines[0]);
 
             questionsAndPlayers = atext[3].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < questionsAndPlayers.Length; i++)
             {
-                GamePlayer thisPlayer = GamePlayer.GetGameFromText(questionsAndPlayers[i]);
+                GamePlayer thisPlayer = GamePlayer.GetPlayerFromText(questionsAndPlayers[i]);
                 print("game over player ID " + thisPlayer.ID + " " + thisPlayer.DisplayName);
-                aPlayingGame.AllPlayers.Add(thisPlayer);
+                aGameOver.AllPlayers.Add(thisPlayer);
             }
 
-            return aPlayingGame;
+            return aGameOver;
         }
 
     }
@@ -177,7 +177,7 @@ public class BrivoZaLogic : MonoBehaviour   {
             questionsAndPlayers = atext[3].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < questionsAndPlayers.Length; i++)
             {
-                GamePlayer thisPlayer = GamePlayer.GetGameFromText(questionsAndPlayers[i]);
+                GamePlayer thisPlayer = GamePlayer.GetPlayerFromText(questionsAndPlayers[i]);
                 print("game player ID " + thisPlayer.ID + " " + thisPlayer.DisplayName);
                 aPlayingGame.AllPlayers.Add(thisPlayer);
             }
@@ -190,7 +190,7 @@ public class BrivoZaLogic : MonoBehaviour   {
                 {
                     for (int i = 0; i < questionsAndPlayers.Length; i++)
                     {
-                        GameQuestion thisQ = GameQuestion.GetGameFromText(questionsAndPlayers[i]);
+                        GameQuestion thisQ = GameQuestion.GetQuestionFromText(questionsAndPlayers[i]);
                         print("game question ID " + thisQ.ID + " " + thisQ.QuestionText + "TIME " + thisQ.TotalSecondsRemaining.ToString("f0"));
                         aPlayingGame.AllGameQuestions.Add(thisQ);
                     }
@@ -218,16 +218,16 @@ public class BrivoZaLogic : MonoBehaviour   {
         static string seperator = "|||||";
         static string subSeperator = "/////";
         static string subsubSeperator = "%%%%%";
-        static public GamePlayer GetGameFromText(string text)
+        static public GamePlayer GetPlayerFromText(string text)
         {
-            GamePlayer aGame = new GamePlayer();
+            GamePlayer aPlayer = new GamePlayer();
             string[] atext = text.Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
-            aGame.ID = int.Parse(atext[0]);
-            aGame.Score = int.Parse(atext[1]);
-            aGame.DisplayName = atext[2];
-            aGame.LastAnswer = atext[3];
-            print("Found player ID " + aGame.ID + " " + aGame.LastAnswer);
-            return aGame;
+            aPlayer.ID = int.Parse(atext[0]);
+            aPlayer.Score = int.Parse(atext[1]);
+            aPlayer.DisplayName = atext[2];
+            aPlayer.LastAnswer = atext[3];
+            print("Found player ID " + aPlayer.ID + " " + aPlayer.LastAnswer);
+            return aPlayer;
         }
     }
 
@@ -245,21 +245,21 @@ public class BrivoZaLogic : MonoBehaviour   {
         static string seperator = "|||||";
         static string subSeperator = "/////";
         static string subsubSeperator = "%%%%%";
-        static public GameQuestion GetGameFromText(string text)
+        static public GameQuestion GetQuestionFromText(string text)
         {
-            GameQuestion aGame = new GameQuestion();
+            GameQuestion aQuestion = new GameQuestion();
             print("DOING " + text);
             string[] atext = text.Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
-            aGame.ID = int.Parse(atext[0]);
-            aGame.QuestionText = atext[1];
-            aGame.Answer1 = atext[2];
-            aGame.Answer2 = atext[3];
-            aGame.Answer3 = atext[4];
-            aGame.Answer4 = atext[5];
-            aGame.CorrectIndex = int.Parse(atext[6]);
-            aGame.TotalSecondsRemaining = double.Parse(atext[7], CultureInfo.InvariantCulture);
-            print("Found question ID " + aGame.ID);
-            return aGame;
+            aQuestion.ID = int.Parse(atext[0]);
+            aQuestion.QuestionText = atext[1];
+            aQuestion.Answer1 = atext[2];
+            aQuestion.Answer2 = atext[3];
+            aQuestion.Answer3 = atext[4];
+            aQuestion.Answer4 = atext[5];
+            aQuestion.CorrectIndex = int.Parse(atext[6]);
+            aQuestion.TotalSecondsRemaining = double.Parse(atext[7], CultureInfo.InvariantCulture);
+            print("Found question ID " + aQuestion.ID);
+            return aQuestion;
         }
     }
 
@@ -280,10 +280,10 @@ public class BrivoZaLogic : MonoBehaviour   {
             {
                 string[] atext = text.Split(new string[] { seperator }, StringSplitOptions.RemoveEmptyEntries);
 
-                string[] activeAuctionsArray = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
-                for (int i = 0; i < activeAuctionsArray.Length; i++)
+                string[] gameEntries = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                for (int i = 0; i < gameEntries.Length; i++)
                 {
-                    Game aGame = Game.GetGameFromText(activeAuctionsArray[i]);
+                    Game aGame = Game.GetGameFromText(gameEntries[i]);
                     aGameList.AllGames.Add(aGame);
                     Debug.Log("Conver: " + aGameList.AllGames.Count);
                 }
@@ -336,17 +336,17 @@ public class BrivoZaLogic : MonoBehaviour   {
                 string[] atext = text.Split(new string[] { seperator }, StringSplitOptions.RemoveEmptyEntries);
 
 
-                string[] activeAuctionsArray = atext[1].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
-                string[] activeAuctionLines = activeAuctionsArray[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                string[] sectionEntries = atext[1].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                string[] entryFields = sectionEntries[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
 
-                aResult.DisplayName = activeAuctionLines[0];
-                print("L3 " + activeAuctionLines[0]);
+                aResult.DisplayName = entryFields[0];
+                print("L3 " + entryFields[0]);
 
-                activeAuctionsArray = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
-                activeAuctionLines = activeAuctionsArray[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                sectionEntries = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                entryFields = sectionEntries[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
 
-                aResult.WasSuccessfull = Boolean.Parse(activeAuctionLines[0]);
-                print("L3 " + activeAuctionLines[0]);
+                aResult.WasSuccessfull = Boolean.Parse(entryFields[0]);
+                print("L3 " + entryFields[0]);
             }
             catch
             {
@@ -373,17 +373,17 @@ public class BrivoZaLogic : MonoBehaviour   {
 
 
 
-                string[] activeAuctionsArray;
-                string[] activeAuctionLines;
+                string[] sectionEntries;
+                string[] entryFields;
 
-                activeAuctionsArray = atext[1].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
-                activeAuctionLines = activeAuctionsArray[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                sectionEntries = atext[1].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                entryFields = sectionEntries[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
 
-                activeAuctionsArray = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
-                activeAuctionLines = activeAuctionsArray[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                sectionEntries = atext[2].Split(new string[] { subSeperator }, StringSplitOptions.RemoveEmptyEntries);
+                entryFields = sectionEntries[0].Split(new string[] { subsubSeperator }, StringSplitOptions.RemoveEmptyEntries);
 
-                aResult.WasSuccessfull = Boolean.Parse(activeAuctionLines[0]);
-                print("L3 JOIN " + activeAuctionLines[0]);
+                aResult.WasSuccessfull = Boolean.Parse(entryFields[0]);
+                print("L3 JOIN " + entryFields[0]);
             }
             catch
             {
