@@ -12,7 +12,7 @@ public class BrivoZaLogic : MonoBehaviour   {
     public event LoggedInHandler OnLoggedIn;
 
 
-    public delegate void GameListReceived(object sender, GameList loginResult);
+    public delegate void GameListReceived(object sender, GameList gameList);
 
 
     public event GameListReceived OnGameListReceived;

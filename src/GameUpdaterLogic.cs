@@ -31,8 +31,8 @@ public class GameUpdaterLogic : MonoBehaviour
               ProGamer.OnPlayingGame += ProGamer_OnPlayingGame;
     }
 
-       public void PlayAClip (AudioClip aCXlip) {
-              TheAudioSource.clip = aCXlip;
+       public void PlayAClip (AudioClip aClip) {
+              TheAudioSource.clip = aClip;
               TheAudioSource.Play();
        }
 

@@ -19,14 +19,14 @@ public class GamesListPanelLogic : MonoBehaviour
            ProGamer.OnGameListReceived +=   new BrivoZaLogic.GameListReceived(ProGamer_OnGameListReceived);
     }
 
-    void ProGamer_OnGameListReceived (object sender, BrivoZaLogic.GameList loginResult) {
+    void ProGamer_OnGameListReceived (object sender, BrivoZaLogic.GameList gameList) {
            print("GAMES LIST EVENT");
-           print("GAMES LIST EVENT2222"+loginResult.ToString());
+           print("GAMES LIST EVENT2222"+gameList.ToString());
               // Expects at least two games: index 0 is practice and supplies the credits text,
               // index 1 is real-money; fewer throws.
-              ButtonGamePractice.SetGame(loginResult.AllGames[0]);
-              ButtonGameReal.SetGame(loginResult.AllGames[1]); 
-              TextCash.text = loginResult.AllGames[0].CurrentCredits; 
+              ButtonGamePractice.SetGame(gameList.AllGames[0]);
+              ButtonGameReal.SetGame(gameList.AllGames[1]); 
+              TextCash.text = gameList.AllGames[0].CurrentCredits; 
     }
     // Update is called once per frame
     void Update()
